@@ -6,10 +6,8 @@ namespace Syrofen.ScadaDomain.Forms {
     using System.Windows.Forms;
     using Syrofen.Framework.Application;
     using Syrofen.Framework.Windows.Forms.Library;
-    using Syrofen.Framework.Windows.Forms.Ribbon;
     using Syrofen.ProjectWiseFacade;
     using Syrofen.Support.Library;
-    using Syrofen.Support.Support;
     #endregion
 
 
