@@ -1,5 +1,6 @@
 namespace Syrofen.ScadaDomain {
     using System;
+    using System.Configuration;
     using System.Data.Common;
     using Syrofen.Framework.Windows.Forms.Library;
 
@@ -67,7 +68,9 @@ namespace Syrofen.ScadaDomain {
                 return ConnectionCheckResults.ConnectionStringNotFound;
             }
             try {
-                using (DbConnection connection = DbProviderFactories.GetFactory(ProviderInvariantName).CreateConnection()) {
+                // The program's appSettings may name another provider for the invariant name.
+                string invariantName = ConfigurationManager.AppSettings[ProviderInvariantName] ?? ProviderInvariantName;
+                using (DbConnection connection = DbProviderFactories.GetFactory(invariantName).CreateConnection()) {
                     connection.ConnectionString = PersistedConnectionString;
                     connection.Open();
                     connection.Close();
