@@ -1,6 +1,6 @@
 // Stand-in for the Jet and ACE OLE DB providers, Windows components that Mono lacks; the App.config of a
-// program registers it under the invariant name System.Data.OleDb. Opening a connection checks the provider
-// and reads the file named by Data Source.
+// program registers it as Syrofen.Stubs.OleDb and names that in place of System.Data.OleDb. Opening a
+// connection checks the provider and reads the file named by Data Source.
 namespace Syrofen.Stubs.OleDb {
     using System;
     using System.Data;
