@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.Data.ConnectionUI;
@@ -43,6 +44,29 @@ namespace ScadaDomain.Tests {
                     manager.Call("ShowDataConnectionDialog", type);
                     Assert.Equal(dataSource, manager.DataSourceFileLocation);
                     Assert.Equal(keyword + "=" + dataSource, manager.ConnectionString);
+                }
+            } finally {
+                DataConnectionDialog.Prompt = dialog => dialog.ShowDialog();
+            }
+        }
+
+        [Fact]
+        public void ACancelledBrowseWritesNothingBack() {
+            DataConnectionDialog.Prompt = dialog => {
+                dialog.ConnectionStringBuilder["Dsn"] = "Plant";
+                return DialogResult.OK;
+            };
+            try {
+                using (ConnectionManager manager = Dialog.Open(new ScadaConnectionManager())) {
+                    ComboBox types = manager.Get<ComboBox>("comboBoxConnectionType");
+                    types.SelectedItem = ScadaConnectionManager.GetDataSoureTypeString(DataSourceType.OdbcDataSource);
+                    manager.Call("buttonBrowse_Click", null, EventArgs.Empty);
+                    Assert.Equal("Dsn=Plant", manager.TextOf("textBoxConnectionString"));
+                    types.SelectedItem = ScadaConnectionManager.GetDataSoureTypeString(DataSourceType.SqlDataSource);
+                    DataConnectionDialog.Prompt = dialog => DialogResult.Cancel;
+                    manager.Call("buttonBrowse_Click", null, EventArgs.Empty);
+                    Assert.Equal("", manager.TextOf("textBoxConnectionString"));
+                    Assert.Equal("", manager.TextOf("textBoxDataSource"));
                 }
             } finally {
                 DataConnectionDialog.Prompt = dialog => dialog.ShowDialog();

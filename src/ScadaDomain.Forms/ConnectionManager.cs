@@ -586,6 +586,8 @@ namespace Syrofen.ScadaDomain.Forms {
         private void buttonBrowse_Click(object sender, System.EventArgs e)
         {
             DataSourceType selectedDataSourceType = ScadaConnectionManager.DataSourceTypeStringToEnum(comboBoxConnectionType.SelectedItem.ToString());
+            ConnectionString = null;
+            DataSourceFileLocation = null;
 
             switch (selectedDataSourceType)
             {
