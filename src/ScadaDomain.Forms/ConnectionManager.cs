@@ -472,6 +472,7 @@ namespace Syrofen.ScadaDomain.Forms {
                         }
                         Syrofen.Framework.ProjectWiseFacade.NonModalProgress.ShowBusyAnimation("Testing Connection...");
                         if (ScadaSupportLibrary.CreateProjectWiseFileProxy(ProjectWiseFileProxy.Serialize(), false, LogStreamWriter) == null) {
+                            Syrofen.Framework.ProjectWiseFacade.NonModalProgress.HideBusyAnimation();
                             LogStreamWriter.LogMessage(TextManager.Current["hs.ConnectionTestSourceUnavailable"]);
                             throw new ApplicationException(TextManager.Current["hs.ConnectionTestSourceUnavailable"]);
                         }
