@@ -171,17 +171,20 @@ namespace ScadaDomain.Tests {
 
         [Fact]
         public void CancelRestoresTheListAsItWasOpened() {
-            ScadaConnection connection = Dialog.Add(m_manager, "A", DataSourceType.OdbcDataSource, "Dsn=a");
+            Dialog.Add(m_manager, "A", DataSourceType.OdbcDataSource, "Dsn=a");
             using (ConnectionManager dialog = Dialog.Open(m_manager)) {
                 dialog.Select("A");
                 TreeView view = dialog.Get<TreeView>("ConnectionView");
                 TreeNode node = view.SelectedNode;
+                dialog.Get<TextBox>("textBoxConnectionString").Text = "Dsn=changed";
                 dialog.Press("Insert");
                 view.Call("OnAfterLabelEdit", new NodeLabelEditEventArgs(node, "Renamed"));
                 dialog.Call("Cancel_Click", null, EventArgs.Empty);
             }
             Assert.Equal(new[] { "A" }, m_manager.ScadaConnectionList.Keys.Cast<string>());
+            ScadaConnection connection = (ScadaConnection)m_manager.GetConnection("A");
             Assert.Equal("A", connection.Name);
+            Assert.Equal("Dsn=a", connection.PersistedConnectionString);
         }
 
         [Fact]

@@ -106,6 +106,9 @@ namespace Syrofen.ScadaDomain.Forms {
             m_scadaConnectionManager = scadaConnectionManager;
             m_logStreamWriter = logStreamWriter;
             m_originalConnectionsTable = (System.Collections.Hashtable)ScadaConnectionManager.ScadaConnectionList.Clone();
+            foreach (System.Collections.DictionaryEntry entry in ScadaConnectionManager.ScadaConnectionList) {
+                m_originalConnectionsTable[entry.Key] = ((ICloneable)entry.Value).Clone();
+            }
             LoadForm();
         }
         #endregion
