@@ -79,6 +79,11 @@ namespace ScadaDomain.Tests {
             listener.Stop();
             Assert.Equal(ConnectionCheckResults.Failure, Test(citect, out message));
             Assert.NotEmpty(message);
+            citect.ServerName = "127.0.0.1:plc";
+            Assert.Equal(ConnectionCheckResults.Failure, Test(citect, out message));
+            Assert.NotEmpty(message);
+            citect.ServerName = "127.0.0.1:70000";
+            Assert.Equal(ConnectionCheckResults.Failure, Test(citect, out message));
         }
     }
 }

@@ -1,4 +1,5 @@
 namespace Syrofen.ScadaDomain {
+    using System;
     using System.Net.Sockets;
 
     /// <summary>
@@ -33,7 +34,7 @@ namespace Syrofen.ScadaDomain {
                     client.Connect(hostAndPort[0], hostAndPort.Length > 1 ? int.Parse(hostAndPort[1]) : DefaultPort);
                 }
                 return ConnectionCheckResults.Success;
-            } catch (SocketException e) {
+            } catch (Exception e) when (e is SocketException || e is FormatException || e is OverflowException || e is ArgumentOutOfRangeException) {
                 failureMessages = e.Message;
                 return ConnectionCheckResults.Failure;
             }
