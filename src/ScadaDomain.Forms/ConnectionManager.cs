@@ -427,7 +427,7 @@ namespace Syrofen.ScadaDomain.Forms {
          ///</summary>
          public void ShowNewSource(object Source) {
              if (Source != null) {
-                 LoadSources(((IEditNamable)((IScadaConnection)Source)).Name);
+                 LoadSources(((IEditNamable)Source).Name);
              }
          }
          ///<summary>
@@ -792,7 +792,7 @@ namespace Syrofen.ScadaDomain.Forms {
             }
             string name = ConnectionView.CreateNewName();
             IScadaConnection connect = ScadaConnectionFactory.CreateConnection(connectionClassName, LogStreamWriter);
-            ((IEditNamable)(connect)).Name = name;
+            ((IEditNamable)connect).Name = name;
             ConnectionView.Add(name, connect, true);
             ShowConnectionFor(connect.DatasourceType);
             RefreshUnboundControls();
@@ -842,7 +842,7 @@ namespace Syrofen.ScadaDomain.Forms {
         }
         IScadaConnection UpdateConnectionSources(IScadaConnection connect, string name) {
             connect = UpdateConnectionSources(connect);
-            ((IEditNamable)(connect)).Name = name;
+            ((IEditNamable)connect).Name = name;
             ShowConnectionFor(connect.DatasourceType);
             return connect;
         }
@@ -871,7 +871,7 @@ namespace Syrofen.ScadaDomain.Forms {
                 m_fieldnameSuffix = connect.FieldnameSQLSuffix;
                 ProjectWiseSerializeString = connect.ProjectWisePersistenceSerializeString;
                 ProjectWiseFileProxy = ScadaSupportLibrary.CreateProjectWiseFileProxy(ProjectWiseSerializeString, false, LogStreamWriter);
-                if ((ProjectWiseFileProxy).LocalFileName != null) {
+                if (ProjectWiseFileProxy.LocalFileName != null) {
                     textBoxDataSource.Text = ProjectWiseFileProxy.LocalFileName;
                 } else {
                     textBoxDataSource.Text = connect.DataSourcePath;
@@ -972,7 +972,7 @@ namespace Syrofen.ScadaDomain.Forms {
             if (openFileDialog.ShowPrompt(null, false) == DialogResult.OK) {
                 DataSourceFileLocation = openFileDialog.FileProxy.LocalFileName;
                 ProjectWiseSerializeString = openFileDialog.FileProxy.Serialize();
-                ProjectWisePath = (openFileDialog.FileProxy).ToString();
+                ProjectWisePath = openFileDialog.FileProxy.ToString();
                 ProjectWiseFileProxy = openFileDialog.FileProxy;
                 openFileDialog.FileProxy.EnsureFileIsUpToDate();
             } else {
