@@ -907,9 +907,9 @@ namespace Syrofen.ScadaDomain.Forms {
         private void ShowDataConnectionDialog(DataSourceType datasourceType)
         {
             Microsoft.Data.ConnectionUI.DataConnectionDialog dcd = new Microsoft.Data.ConnectionUI.DataConnectionDialog();
-            Microsoft.Data.ConnectionUI.DataConnectionConfiguration dccOdbc = new Microsoft.Data.ConnectionUI.DataConnectionConfiguration();
+            Microsoft.Data.ConnectionUI.DataConnectionConfiguration dcc = new Microsoft.Data.ConnectionUI.DataConnectionConfiguration();
 
-            dccOdbc.LoadConfiguration(dcd, datasourceType);
+            dcc.LoadConfiguration(dcd, datasourceType);
 
             Microsoft.Data.ConnectionUI.DataConnectionDialog.Show(dcd);
 
